@@ -1,0 +1,35 @@
+using Client.Framework.Core;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Client.Game.UI
+{
+    /// <summary>
+    /// Score display with stars; every star is passed to SetStar(false) at start.
+    /// </summary>
+    public class ScorePanel : SystemBehaviour
+    {
+        [SerializeField]
+        Text scoreText;
+        [SerializeField]
+        Image barImage;
+        [SerializeField]
+        List<GameObject> starList;
+
+        void Start()
+        {
+            foreach (var star in starList)
+            {
+                SetStar(star, false);
+            }
+        }
+        public void SetScore(int min, int middle, int max)
+        {
+
+        }
+        public void SetStar(GameObject obj, bool active)
+        {
+        }
+    }
+}
