@@ -171,15 +171,15 @@ public class PuzzleParam
     public bool AddPoint(int addPoint)
     {
         totalPoint += addPoint;
-        // At most one star can be gained per call. If a single large addition passes two
-        // thresholds, the second star only comes on a later AddPoint. The list holds three
-        // thresholds, one per star, in order, so currentStar stops at 3.
-        if (currentStar < clearPointList.Count && clearPointList[currentStar] <= totalPoint)
+        int star = currentStar;
+        // Every threshold that the total has passed gives its star now, so one large addition can
+        // give two. The list holds three thresholds, one per star, in order, so currentStar stops
+        // at 3.
+        while (currentStar < clearPointList.Count && clearPointList[currentStar] <= totalPoint)
         {
             currentStar++;
-            return true;
         }
-        return false;
+        return currentStar > star;
     }
 
     /// <summary>

@@ -255,6 +255,7 @@ namespace Client.Game.UI
                                     // path cannot be shared before it is ready.
                                     closeButton.SetActive(false);
                                     tweetButton.SetActive(false);
+                                    step = Step.CreatingPreviewProgress;
 
                                     unigifImageList[replaceGifIndex].Load(
                                         replacedGifPath,
@@ -273,11 +274,6 @@ namespace Client.Game.UI
                                             step = Step.Idle;
                                         }
                                     );
-
-                                    // Switches step after Load returns, so a completion callback
-                                    // that runs synchronously has its Idle overwritten and the
-                                    // panel stays in the progress step.
-                                    step = Step.CreatingPreviewProgress;
                                 }
                             }
                         }

@@ -26,10 +26,12 @@ namespace Client.Game.UI
         }
         public void SetScore(int min, int middle, int max)
         {
-
+            scoreText.text = middle.ToString();
+            barImage.fillAmount = (float)(middle - min) / (max - min);
         }
         public void SetStar(GameObject obj, bool active)
         {
+            obj.SetActive(active);
         }
     }
 }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Client.Framework.Core
+{
+    /// <summary>
+    /// Base of the game's behaviours.
+    /// </summary>
+    public class SystemBehaviour : MonoBehaviour
+    {
+    }
+}

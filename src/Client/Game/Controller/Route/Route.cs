@@ -1,0 +1,1 @@
+namespace Client.Game.Controller.Route { }
