@@ -272,8 +272,7 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            object value;
-            return values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
+            return Get(key, defaultValue);
         }
 
         public static void SetInt(string key, int value)
@@ -283,13 +282,18 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "")
         {
-            object value;
-            return values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
+            return Get(key, defaultValue);
         }
 
         public static void SetString(string key, string value)
         {
             values[key] = value;
+        }
+
+        static T Get<T>(string key, T defaultValue)
+        {
+            object value;
+            return values.TryGetValue(key, out value) && value is T ? (T)value : defaultValue;
         }
     }
 

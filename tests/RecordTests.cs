@@ -16,6 +16,7 @@ public class RecordTests
     RecordFrame frame;
     DialogManager dialog;
     bool closed;
+    List<List<Texture2D>> clips = new List<List<Texture2D>>();
     static readonly Color32[] Colors = { new Color32(255, 0, 0, 255), new Color32(0, 255, 0, 255), new Color32(0, 0, 255, 255) };
 
     public RecordTests()
@@ -27,12 +28,13 @@ public class RecordTests
         for (int clip = 0; clip < 2; clip++)
         {
             // Plain-coloured frames stand in for the screen capture.
-            records.AddRecord(Colors.Select(color =>
+            clips.Add(Colors.Select(color =>
             {
                 var texture = new Texture2D(4, 2);
                 texture.SetPixels32(Enumerable.Repeat(color, 8).ToArray());
                 return texture;
             }).ToList());
+            records.AddRecord(clips[clip]);
         }
         dialog = Host.Place<DialogManager>();
         frame = Host.Place<RecordFrame>();
@@ -58,7 +60,7 @@ public class RecordTests
         PlayerPrefs.SetInt("ReplayMode", 1);
         Open();
         Assert.False(File.Exists(Gif(3)));
-        Assert.Same(Client.Framework.Core.SceneSingleton<RecordManager>.Instance.Field<List<List<Texture2D>>>("clips")[0][0], frame.Field<List<RawImage>>("thumbnailList")[0].texture);
+        Assert.Same(clips[0][0], frame.Field<List<RawImage>>("thumbnailList")[0].texture);
         Assert.Equal("2:05 - 2:15", frame.Field<List<Text>>("timeTextList")[0].text);
 
         frame.OnClickThumbnail(0);
