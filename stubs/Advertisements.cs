@@ -1,5 +1,5 @@
 // Stand-in for the Unity Ads service (UnityEngine.Advertisements): a plain ad service that is ready and
-// reports each video Finished, unless a test's own call sets ready or result otherwise.
+// reports each video Finished, unless a test's own call names a placement unready or sets the result.
 namespace UnityEngine.Advertisements
 {
     public enum ShowResult
@@ -16,12 +16,12 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool ready = true;
+        public static System.Collections.Generic.List<string> unready = new System.Collections.Generic.List<string>();
         public static ShowResult result = ShowResult.Finished;
 
-        public static bool IsReady()
+        public static bool IsReady(string placementId)
         {
-            return ready;
+            return !unready.Contains(placementId);
         }
 
         public static void Show(string placementId, ShowOptions options)

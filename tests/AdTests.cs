@@ -16,7 +16,7 @@ public class AdTests
     public AdTests()
     {
         Host.NewScene();
-        Advertisement.ready = true;
+        Advertisement.unready.Clear();
         Advertisement.result = ShowResult.Finished;
         Console.SetOut(log);
     }
@@ -42,11 +42,11 @@ public class AdTests
     [Fact]
     public void SkippedFailedOrMissingVideoGivesNoReward()
     {
-        Advertisement.ready = false;
+        Advertisement.unready.Add("rewardedVideo");
         GameSingleton<AdVideoManager>.Instance.Show(results.Add);
         Assert.Equal(AdPlugin.State.Initalised, Plugin().state);
 
-        Advertisement.ready = true;
+        Advertisement.unready.Clear();
         Advertisement.result = ShowResult.Skipped;
         GameSingleton<AdVideoManager>.Instance.Show(results.Add);
         Advertisement.result = ShowResult.Failed;

@@ -28,7 +28,7 @@ namespace Client.Framework.Ad {
         }
 
         public override bool IsReady() {
-            return Advertisement.IsReady();
+            return Advertisement.IsReady(RewardedZoneId);
         }
 
         public override void Show(System.Action<bool> onFinished) {

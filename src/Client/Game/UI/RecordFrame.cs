@@ -158,7 +158,7 @@ namespace Client.Game.UI
             initialize = true;
             selectIndex = -1;
             replaceGifIndex = -1;
-            closeButton.SetActive(true);
+            closeButton.SetActive(PlayerPrefsEx.GetInt(GameConfig.SaveKey.ReplayMode.ToString()) != 0);
             tweetButton.SetActive(false);
             selectFrame.gameObject.SetActive(false);
             convertFrame.gameObject.SetActive(false);
