@@ -230,14 +230,14 @@ public class PuzzleParam
 
             // Index 0 (clear_none) is skipped, so colours use slots 1..6 of the 7-slot array, the
             // same keys as dropRotDict. An empty property leaves that colour's count at 0.
-            for (int i = 1; i < 7; i++)
+            for (int i = 1; i < colorKey.Count; i++)
             {
                 var ckey = colorKey[i];
-                string pui = tiled.GetLayerPropertyString(TiledConfig.LayerName.cell.ToString(), ckey.ToString());
-                if (string.IsNullOrEmpty(pui))
+                string restColorText = tiled.GetLayerPropertyString(TiledConfig.LayerName.cell.ToString(), ckey.ToString());
+                if (string.IsNullOrEmpty(restColorText))
                     continue;
 
-                int restColor = int.Parse(pui);
+                int restColor = int.Parse(restColorText);
                 _restColors[i] = restColor;
                 // restValue adds up every colour's target. For example, red 5 and blue 3 give 8.
                 // The type becomes Counter once that running total is above 0.
