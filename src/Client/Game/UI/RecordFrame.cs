@@ -152,8 +152,7 @@ namespace Client.Game.UI
                 return;
             }
 
-            var shareCaption = "RECORD_BUTTON2";
-            shareText.text = GameSingleton<LocalizeManager>.Instance.GetText(shareCaption);
+            shareText.text = GameSingleton<LocalizeManager>.Instance.GetText("RECORD_BUTTON2");
 
             initialize = true;
             selectIndex = -1;
@@ -178,9 +177,9 @@ namespace Client.Game.UI
 
             loadThumbnailIndex = 0;
 
-            foreach(var row in thumbnailList)
+            foreach(var thumbnail in thumbnailList)
             {
-                row.gameObject.SetActive(false);
+                thumbnail.gameObject.SetActive(false);
             }
 
             step = Step.LoadInitThumbnail;
