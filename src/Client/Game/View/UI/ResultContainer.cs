@@ -100,7 +100,7 @@ namespace Client.Game.View.UI
             {
                 IMobileRectangleManager.Hide();
             }
-            else if (active)
+            else
             {
                 IMobileRectangleManager.Show();
             }
@@ -179,9 +179,7 @@ namespace Client.Game.View.UI
                     // 45 points take about 1.5 s more. Any leftover time past each threshold is
                     // dropped.
                     interval += Time.deltaTime;
-                    if (interval < 1.5f)                                        
-                    { }
-                    else
+                    if (interval >= 1.5f)
                     {
                         interval = 0;
                         step = Step.PointAnimation;
@@ -190,9 +188,7 @@ namespace Client.Game.View.UI
                     break;
                 case Step.PointAnimation:
                     interval += Time.deltaTime;
-                    if (interval < (1.0f / 30))
-                    { }
-                    else
+                    if (interval >= (1.0f / 30))
                     {
                         interval = 0;
                         currentPoint++;
